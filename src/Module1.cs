@@ -2485,9 +2485,9 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Sets up an empty exit list of 128 bytes, room for 32 four-byte function pointers (128 / 4 =
-	/// 32). The pointer is stored encoded, and begin equal to end means no entries. Returns 0 and
-	/// allocates nothing when the lock object could not be set up.
+	/// Sets up an empty exit list with room for 32 function pointers. The pointer is stored encoded,
+	/// and begin equal to end means no entries. Returns 0 and allocates nothing when the lock object
+	/// could not be set up.
 	/// </summary>
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
@@ -2496,7 +2496,7 @@ internal partial class Module1
 		int result = 0;
 		if (InitializeLock() == expected)
 		{
-			IntPtr memory = Marshal.AllocHGlobal(128);
+			IntPtr memory = Marshal.AllocHGlobal(32 * sizeof(void*));
 			aoq = (void**)_encode_pointer(memory.ToPointer());
 			aor = aoq;
 			aop = 32u;
@@ -2514,7 +2514,7 @@ internal partial class Module1
 		bool expected = true;
 		if (InitializeLock() == expected)
 		{
-			IntPtr memory = Marshal.AllocHGlobal(128);
+			IntPtr memory = Marshal.AllocHGlobal(32 * sizeof(void*));
 			void** list = (void**)_encode_pointer(memory.ToPointer());
 			__onexitbegin_app_domain = list;
 			__onexitend_app_domain = __onexitbegin_app_domain;
