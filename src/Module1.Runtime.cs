@@ -287,11 +287,16 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Storage for count 8-byte elements.
+	/// Storage for count 8-byte elements. Throws, as operator new does, when there is no room.
 	/// </summary>
 	internal unsafe static std.qq* ayu(std.qs* allocator, uint count)
 	{
-		return (std.qq*)@new(count * 8u);
+		std.qq* ptr = (std.qq*)@new(count * 8u);
+		if (ptr == null)
+		{
+			throw new OutOfMemoryException();
+		}
+		return ptr;
 	}
 
 	/// <summary>

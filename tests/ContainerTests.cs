@@ -43,6 +43,9 @@ public unsafe class ContainerTests
 		*(int*)((byte*)tooLong + 12) = 0x1040;
 		Assert.Throws<InvalidOperationException>(() => Module1.VectorBuy(tooLong, Module1.MaxSize(tooLong) + 1u));
 		Assert.Equal(0u, Module1.VectorCapacity((std.qe*)tooLong));
+		// 2.4 GB cannot lie below 2 GiB: the buy fails rather than report storage it lacks.
+		Assert.Throws<OutOfMemoryException>(() => Module1.VectorBuy(tooLong, 300000000u));
+		Assert.Equal(0, *(int*)((byte*)tooLong + 12));
 	}
 
 	[Fact]
