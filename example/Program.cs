@@ -8,7 +8,7 @@ internal static unsafe class Program
 	private static void Main()
 	{
 		// The first use of Module1 starts the module.
-		Console.WriteLine("module started: initialized {0}, domains {1}", Module1.initialized, Module1.aob);
+		Console.WriteLine("module started: initialized {0}, domains {1}", Module1.initialized, Module1.domainCount);
 
 		pi a, b;
 		qn centre;

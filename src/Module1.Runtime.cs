@@ -26,49 +26,49 @@ internal partial class Module1
 	/// Per-process start-up done.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool anx;
+	internal static bool perProcessInitialized;
 
 	/// <summary>
 	/// Native start-up done.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool aoa;
+	internal static bool nativeInitialized;
 
 	/// <summary>
 	/// Native start-up done by this module, so its exit runs _cexit.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool aoj;
+	internal static bool ownsNativeStartup;
 
 	/// <summary>
 	/// Set when the default domain's start-up completes; GetInitializedFlag reports it.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static bool anz;
+	internal static bool defaultDomainInitialized;
 
 	/// <summary>
 	/// The number of domains that loaded the module.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static int aob;
+	internal static int domainCount;
 
 	/// <summary>
 	/// The process exit list: begin and end, kept encoded, and its capacity.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe void** aoq;
+	internal static unsafe void** __onexitbegin_m;
 
 	[FixedAddressValueType]
-	internal static unsafe void** aor;
+	internal static unsafe void** __onexitend_m;
 
 	[FixedAddressValueType]
-	internal static uint aop;
+	internal static uint __exit_list_size;
 
 	/// <summary>
 	/// The head of the facet list.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe std._Fac_node* aoo;
+	internal static unsafe std._Fac_node* _Fac_head;
 
 	/// <summary>
 	/// The module's start: the first use of Module1 initializes the module.
@@ -87,12 +87,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void bfs(object value)
+	internal unsafe static void AllocateLockHandle(object value)
 	{
 		lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
 
-	internal unsafe static object bft()
+	internal unsafe static object GetLockObject()
 	{
 		if (lockHandle == null)
 		{
@@ -101,7 +101,7 @@ internal partial class Module1
 		return GCHandle.FromIntPtr(new IntPtr(lockHandle)).Target;
 	}
 
-	internal unsafe static void bfu()
+	internal unsafe static void FreeLockHandle()
 	{
 		GCHandle.FromIntPtr(new IntPtr(lockHandle)).Free();
 		lockHandle = null;
@@ -111,7 +111,7 @@ internal partial class Module1
 	/// The module has per-process start-up work.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool bef()
+	internal static bool HasPerProcessStartup()
 	{
 		return true;
 	}
@@ -120,7 +120,7 @@ internal partial class Module1
 	/// The module has native start-up work.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool beg()
+	internal static bool HasNativeStartup()
 	{
 		return true;
 	}
@@ -129,31 +129,31 @@ internal partial class Module1
 	/// The process-wide start-up, run from the default domain: the native phase, then the
 	/// per-process phase, each only once.
 	/// </summary>
-	internal static void bej()
+	internal static void InitializeProcess()
 	{
 		if (ShouldInitialize())
 		{
-			if (!aoa)
+			if (!nativeInitialized)
 			{
 				nativeState = d.Progress.State.Started;
 				__native_startup_state = __enative_startup_state.__initializing;
 				__native_startup_state = __enative_startup_state.__initialized;
-				aoa = true;
-				aoj = true;
+				nativeInitialized = true;
+				ownsNativeStartup = true;
 				nativeState = d.Progress.State.Finished;
 			}
-			if (!anx)
+			if (!perProcessInitialized)
 			{
 				perProcessState = d.Progress.State.Started;
 				_initatexit_m();
-				anx = true;
+				perProcessInitialized = true;
 				perProcessState = d.Progress.State.Finished;
 			}
 		}
-		anz = true;
+		defaultDomainInitialized = true;
 	}
 
-	internal unsafe static void bex(d.LanguageSupport* self)
+	internal unsafe static void InitializeAppDomain(d.LanguageSupport* self)
 	{
 		isDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
 		if (isDefaultDomain)
@@ -231,15 +231,15 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void _exit_callback()
 	{
-		if (aoq != null)
+		if (__onexitbegin_m != null)
 		{
 			try
 			{
-				RunExitList(ref aoq, ref aor);
+				RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 			}
 			finally
 			{
-				aop = 0u;
+				__exit_list_size = 0u;
 				RemoveLockReference();
 			}
 		}
@@ -272,7 +272,7 @@ internal partial class Module1
 	/// <summary>
 	/// The last domain's exit.
 	/// </summary>
-	internal unsafe static void bfa()
+	internal unsafe static void ExitLastDomain()
 	{
 		NativeExitCallback(null);
 	}
@@ -280,7 +280,7 @@ internal partial class Module1
 	/// <summary>
 	/// A facet node's destructor: deletes the facet held in word 4.
 	/// </summary>
-	internal unsafe static void bfm(std._Fac_node* node)
+	internal unsafe static void DestroyFacNode(std._Fac_node* node)
 	{
 		uint facet = (uint)(*(int*)((byte*)node + 4));
 		delete((void*)facet);
@@ -289,7 +289,7 @@ internal partial class Module1
 	/// <summary>
 	/// Storage for count 8-byte elements. Throws, as operator new does, when there is no room.
 	/// </summary>
-	internal unsafe static std.qq* ayu(std.qs* allocator, uint count)
+	internal unsafe static std.qq* Allocate(std.qs* allocator, uint count)
 	{
 		std.qq* ptr = (std.qq*)@new(count * 8u);
 		if (ptr == null)
@@ -302,7 +302,7 @@ internal partial class Module1
 	/// <summary>
 	/// A vector was asked to grow past MaxSize.
 	/// </summary>
-	internal static void ayt()
+	internal static void ThrowVectorTooLong()
 	{
 		throw new InvalidOperationException("vector<T> too long");
 	}

@@ -931,9 +931,9 @@ internal partial class Module1
 		// 32-bit byte count to 0.
 		if (536870911 < capacity)
 		{
-			ayt();
+			ThrowVectorTooLong();
 		}
-		std.qq* ptr = ayu((std.qs*)self, capacity);
+		std.qq* ptr = Allocate((std.qs*)self, capacity);
 		*(int*)((byte*)self + 4) = (int)ptr;
 		*(int*)((byte*)self + 8) = (int)ptr;
 		*(int*)((byte*)self + 12) = (int)((int)capacity * 8 + (long)ptr);
@@ -2022,13 +2022,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldInitialize()
 	{
-		return ((bef() && !anx) || (beg() && !aoa && __native_startup_state == __enative_startup_state.__uninitialized)) ? true : false;
+		return ((HasPerProcessStartup() && !perProcessInitialized) || (HasNativeStartup() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)) ? true : false;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool GetInitializedFlag()
 	{
-		return anz;
+		return defaultDomainInitialized;
 	}
 
 	internal static void ResetInitialized()
@@ -2069,7 +2069,7 @@ internal partial class Module1
 	internal unsafe static void InitializeDefaultAppDomain(d.LanguageSupport* self)
 	{
 		SetHandleTarget((sz*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		bej();
+		InitializeProcess();
 	}
 
 	/// <summary>
@@ -2089,20 +2089,20 @@ internal partial class Module1
 
 	/// <summary>
 	/// Clears the start-up flags so a later load can initialize again. _cexit runs and the startup
-	/// state returns to uninitialized only when aoj is set, and aoj is cleared so this happens
-	/// once.
+	/// state returns to uninitialized only when ownsNativeStartup is set, and ownsNativeStartup is
+	/// cleared so this happens once.
 	/// </summary>
 	internal unsafe static int NativeExitCallback(void* cookie)
 	{
 		_exit_callback();
-		anx = false;
-		if (aoj)
+		perProcessInitialized = false;
+		if (ownsNativeStartup)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			aoj = false;
+			ownsNativeStartup = false;
 		}
-		aoa = false;
+		nativeInitialized = false;
 		return 0;
 	}
 
@@ -2110,18 +2110,18 @@ internal partial class Module1
 	/// Runs at most once per domain. Nothing happens if initialization never completed, and the
 	/// exchange on uninitialized lets only the first unload event through. The domain count is
 	/// decremented before the per-domain exit callback runs, and only the call that brings it to
-	/// zero goes on to bfa.
+	/// zero goes on to ExitLastDomain.
 	/// </summary>
 	[PrePrepareMethod, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal static void DomainUnload(object source, EventArgs arguments)
 	{
 		if (initialized != 0 && Interlocked.Exchange(ref uninitialized, 1) == 0)
 		{
-			bool lastDomain = Interlocked.Decrement(ref aob) == 0;
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			_app_exit_callback();
 			if (lastDomain)
 			{
-				bfa();
+				ExitLastDomain();
 			}
 		}
 	}
@@ -2135,11 +2135,11 @@ internal partial class Module1
 	{
 		try
 		{
-			bool lastDomain = Interlocked.Decrement(ref aob) == 0;
+			bool lastDomain = Interlocked.Decrement(ref domainCount) == 0;
 			InvokeAppExitCallback();
 			if (lastDomain)
 			{
-				bfa();
+				ExitLastDomain();
 			}
 		}
 		catch (Exception exception)
@@ -2171,10 +2171,10 @@ internal partial class Module1
 				// The increment sits in the finally of an empty try so an asynchronous thread
 				// abort cannot fall between it and setting registered. Cleanup then undoes only a
 				// count that was really taken.
-				Interlocked.Increment(ref aob);
+				Interlocked.Increment(ref domainCount);
 				registered = true;
 			}
-			bex(self);
+			InitializeAppDomain(self);
 		}
 		catch (Exception exception)
 		{
@@ -2289,12 +2289,12 @@ internal partial class Module1
 				LockitEnter(lockKind);
 				locked = true;
 			}
-			while (aoo != null)
+			while (_Fac_head != null)
 			{
-				// The head moves to the next node before the old one is deleted, so aoo never
+				// The head moves to the next node before the old one is deleted, so _Fac_head never
 				// points at freed memory.
-				std._Fac_node* node = aoo;
-				aoo = (std._Fac_node*)(*(int*)aoo);
+				std._Fac_node* node = _Fac_head;
+				_Fac_head = (std._Fac_node*)(*(int*)_Fac_head);
 				DeleteFacNode(node, 1u);
 			}
 		}
@@ -2308,12 +2308,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Bit 0 of flags decides whether the node's memory is freed after bfm runs. With it clear,
-	/// only bfm runs.
+	/// Bit 0 of flags decides whether the node's memory is freed after DestroyFacNode runs. With it
+	/// clear, only DestroyFacNode runs.
 	/// </summary>
 	internal unsafe static void* DeleteFacNode(std._Fac_node* self, uint flags)
 	{
-		bfm(self);
+		DestroyFacNode(self);
 		if (((long)flags & 1L) != 0)
 		{
 			delete(self);
@@ -2322,12 +2322,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Pushes facet onto the head of the list at aoo. The tidy routine is queued with the module
+	/// Pushes facet onto the head of the list at _Fac_head. The tidy routine is queued with the module
 	/// exit list each time the list goes from empty to non-empty.
 	/// </summary>
 	internal unsafe static void RegisterFacet(std.locale.facet* facet)
 	{
-		if (aoo == null)
+		if (_Fac_head == null)
 		{
 			_AtModuleExit_m((delegate*<void>)(&_Fac_tidy_m));
 		}
@@ -2339,7 +2339,7 @@ internal partial class Module1
 		{
 			if (node != null)
 			{
-				*(int*)node = (int)aoo;
+				*(int*)node = (int)_Fac_head;
 				*(int*)((byte*)node + 4) = (int)facet;
 				result = node;
 			}
@@ -2356,7 +2356,7 @@ internal partial class Module1
 				delete(node);
 			}
 		}
-		aoo = result;
+		_Fac_head = result;
 	}
 
 	[SpecialName]
@@ -2383,20 +2383,20 @@ internal partial class Module1
 	internal unsafe static void SetLockObject(object value)
 	{
 		lockHandle = null;
-		bfs(value);
+		AllocateLockHandle(value);
 	}
 
 	[DebuggerStepThrough]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasLockObject()
 	{
-		return bft() != null;
+		return GetLockObject() != null;
 	}
 
 	/// <summary>
 	/// The first reference creates the lock object and restarts the count at zero, and each call
-	/// then adds one. RemoveLockReference or ReleaseLock hands over to bfu when the count returns
-	/// to zero, so calls must be paired.
+	/// then adds one. RemoveLockReference or ReleaseLock hands over to FreeLockHandle when the count
+	/// returns to zero, so calls must be paired.
 	/// </summary>
 	[DebuggerStepThrough]
 	internal unsafe static void AddLockReference()
@@ -2405,7 +2405,7 @@ internal partial class Module1
 		{
 			object lockObject = new object();
 			lockHandle = null;
-			bfs(lockObject);
+			AllocateLockHandle(lockObject);
 			lockCount = 0;
 		}
 		lockCount += 1;
@@ -2417,7 +2417,7 @@ internal partial class Module1
 		lockCount--;
 		if (lockCount == 0)
 		{
-			bfu();
+			FreeLockHandle();
 		}
 	}
 
@@ -2427,13 +2427,13 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static void EnterLock()
 	{
-		Monitor.Enter(bft());
+		Monitor.Enter(GetLockObject());
 	}
 
 	[DebuggerStepThrough]
 	internal static void ExitLock()
 	{
-		Monitor.Exit(bft());
+		Monitor.Exit(GetLockObject());
 	}
 
 	/// <summary>
@@ -2447,7 +2447,7 @@ internal partial class Module1
 		bool result = false;
 		if (HasLockObject())
 		{
-			Monitor.Enter(bft());
+			Monitor.Enter(GetLockObject());
 			result = true;
 		}
 		return result;
@@ -2460,7 +2460,7 @@ internal partial class Module1
 		bool result = false;
 		if (HasLockObject())
 		{
-			Monitor.Exit(bft());
+			Monitor.Exit(GetLockObject());
 			result = true;
 		}
 		return result;
@@ -2480,7 +2480,7 @@ internal partial class Module1
 		lockCount--;
 		if (lockCount == 0)
 		{
-			bfu();
+			FreeLockHandle();
 		}
 	}
 
@@ -2497,9 +2497,9 @@ internal partial class Module1
 		if (InitializeLock() == expected)
 		{
 			IntPtr memory = Marshal.AllocHGlobal(32 * sizeof(void*));
-			aoq = (void**)_encode_pointer(memory.ToPointer());
-			aor = aoq;
-			aop = 32u;
+			__onexitbegin_m = (void**)_encode_pointer(memory.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32u;
 			result = 1;
 		}
 		return result;

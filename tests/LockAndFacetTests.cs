@@ -50,14 +50,14 @@ public unsafe class LockAndFacetTests
 		Module1.RegisterFacet(first);
 		Module1.RegisterFacet(second);
 		Assert.Equal(exits + 1, StartTests.DomainExitCount());
-		std._Fac_node* head = Module1.aoo;
+		std._Fac_node* head = Module1._Fac_head;
 		std._Fac_node* next = (std._Fac_node*)(*(int*)head);
 		Assert.Equal((int)second, *(int*)((byte*)head + 4));
 		Assert.Equal((int)first, *(int*)((byte*)next + 4));
 		Assert.Equal(0, *(int*)next);
 
 		Module1._Fac_tidy_m();
-		Assert.True(Module1.aoo == null);
+		Assert.True(Module1._Fac_head == null);
 		HashSet<long> freed = new HashSet<long> { (long)first, (long)second, (long)head, (long)next };
 		for (int i = 0; i < 4; i++)
 		{

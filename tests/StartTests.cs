@@ -41,12 +41,12 @@ public unsafe class StartTests
 	public void FirstUseStartsTheModule()
 	{
 		Assert.Equal(1, Module1.initialized);
-		Assert.Equal(1, Module1.aob);
+		Assert.Equal(1, Module1.domainCount);
 		Assert.True(Module1.isDefaultDomain);
 		Assert.True(Module1.GetInitializedFlag());
 		Assert.Equal(__enative_startup_state.__initialized, Module1.__native_startup_state);
 		Assert.Equal(d.Progress.State.Finished, Module1.perAppDomainState);
-		Assert.True(Module1.aoq != null);
+		Assert.True(Module1.__onexitbegin_m != null);
 		Assert.True(Module1.__onexitbegin_app_domain != null);
 	}
 
@@ -61,18 +61,18 @@ public unsafe class StartTests
 			Module1.DomainUnload(null, EventArgs.Empty);
 			Module1.DomainUnload(null, EventArgs.Empty);
 			Assert.Equal("1", order);
-			Assert.Equal(0, Module1.aob);
-			Assert.False(Module1.anx || Module1.aoa || Module1.aoj);
+			Assert.Equal(0, Module1.domainCount);
+			Assert.False(Module1.perProcessInitialized || Module1.nativeInitialized || Module1.ownsNativeStartup);
 			Assert.Equal(__enative_startup_state.__uninitialized, Module1.__native_startup_state);
-			Assert.True(Module1.aoq == null && Module1.__onexitbegin_app_domain == null);
+			Assert.True(Module1.__onexitbegin_m == null && Module1.__onexitbegin_app_domain == null);
 			Assert.False(Module1.HasLockObject());
 		}
 		finally
 		{
 			Restart();
 		}
-		Assert.Equal(1, Module1.aob);
-		Assert.True(Module1.anx && Module1.aoa && Module1.aoj);
+		Assert.Equal(1, Module1.domainCount);
+		Assert.True(Module1.perProcessInitialized && Module1.nativeInitialized && Module1.ownsNativeStartup);
 		Assert.Equal(__enative_startup_state.__initialized, Module1.__native_startup_state);
 		Assert.Equal(2, Module1.lockCount);
 	}
@@ -96,7 +96,7 @@ public unsafe class StartTests
 			FileLoadException cleanup = Assert.Throws<FileLoadException>(() => Module1.Cleanup(null, load));
 			Assert.Same(load, cleanup.InnerException);
 			Assert.Equal("exit failed", ((Exception)cleanup.Data["CleanupException"]).Message);
-			Assert.Equal(0, Module1.aob);
+			Assert.Equal(0, Module1.domainCount);
 			Assert.True(Module1.__onexitbegin_app_domain == null);
 		}
 		finally
