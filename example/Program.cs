@@ -10,8 +10,8 @@ internal static unsafe class Program
 		// The first use of Module1 starts the module.
 		Console.WriteLine("module started: initialized {0}, domains {1}", Module1.initialized, Module1.domainCount);
 
-		pi a, b;
-		qn centre;
+		Rect16 a, b;
+		Point16 centre;
 		Module1.InitRect(&a, 2, 3, 5, 7);
 		Module1.InitRect(&b, 4, 6, 40000, 9);
 		Module1.RectCenter(&a, &centre);
@@ -29,8 +29,8 @@ internal static unsafe class Program
 		Module1.VectorBegin(view, &slot);
 		for (ushort i = 0; i < 3; i++)
 		{
-			pi rect;
-			Module1.ConstructElement((pi*)(*(int*)&slot), Module1.InitRect(&rect, i, i, (ushort)(i + 10), (ushort)(i + 10)));
+			Rect16 rect;
+			Module1.ConstructElement((Rect16*)(*(int*)&slot), Module1.InitRect(&rect, i, i, (ushort)(i + 10), (ushort)(i + 10)));
 			Module1.IteratorAdvance(&slot, 1);
 		}
 		*(int*)((byte*)&rects + 8) = *(int*)&slot;
@@ -40,7 +40,7 @@ internal static unsafe class Program
 
 		CamCrs* shared = (CamCrs*)Module1.@new(16u);
 		*(int*)shared = 0;
-		fu owner, copy;
+		CamCrsPtr owner, copy;
 		Module1.ConstructSharedPtr(&owner, shared, 0);
 		Module1.AssignSharedPtr(&copy, &owner);
 		Console.WriteLine("shared pointer assigned: reference count {0}", *(int*)shared);

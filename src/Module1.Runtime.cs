@@ -160,7 +160,7 @@ internal partial class Module1
 		{
 			InitializeDefaultAppDomain(self);
 		}
-		SetHandleTarget((sz*)self, "The C++ module failed to load during appdomain initialization.\n");
+		SetHandleTarget((StringHandle*)self, "The C++ module failed to load during appdomain initialization.\n");
 		perAppDomainState = d.Progress.State.Started;
 		_initatexit_app_domain();
 		perAppDomainState = d.Progress.State.Finished;

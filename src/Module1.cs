@@ -127,7 +127,7 @@ internal partial class Module1
 	public unsafe static extern std.q* ConstructStdString(std.q* self, sbyte* text);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern CamMrSID* ConstructCamMrSID(CamMrSID* self, fu* crs, CamString* first, CamString* second, CamTransform2* transform);
+	public unsafe static extern CamMrSID* ConstructCamMrSID(CamMrSID* self, CamCrsPtr* crs, CamString* first, CamString* second, CamTransform2* transform);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern CamMrSID* ConstructCamMrSID(CamMrSID* self, CamString* name);
@@ -428,7 +428,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static fu* AssignSharedPtr(fu* self, fu* rhs)
+	internal unsafe static CamCrsPtr* AssignSharedPtr(CamCrsPtr* self, CamCrsPtr* rhs)
 	{
 		int target = *(int*)rhs;
 		*(int*)self = target;
@@ -650,7 +650,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ReleaseSharedPtr(fu* self)
+	internal unsafe static void ReleaseSharedPtr(CamCrsPtr* self)
 	{
 		CamRefCnt* target = (CamRefCnt*)(*(int*)self);
 		if (target != null)
@@ -689,7 +689,7 @@ internal partial class Module1
 	/// Both words start as ptr itself and one reference is taken on it. A null ptr gives an empty
 	/// pointer with no count change.
 	/// </summary>
-	internal unsafe static fu* ConstructSharedPtr(fu* self, CamCrs* ptr, int tag)
+	internal unsafe static CamCrsPtr* ConstructSharedPtr(CamCrsPtr* self, CamCrs* ptr, int tag)
 	{
 		*(int*)self = (int)ptr;
 		*(int*)((byte*)self + 4) = (int)ptr;
@@ -715,16 +715,16 @@ internal partial class Module1
 		return (std.py._Node**)node;
 	}
 
-	internal unsafe static pi* InitRect(pi* self)
+	internal unsafe static Rect16* InitRect(Rect16* self)
 	{
 		return self;
 	}
 
-	internal unsafe static void DestroyRectProcessor(qg* self)
+	internal unsafe static void DestroyRectProcessor(RectProcessor* self)
 	{
 	}
 
-	internal unsafe static void ProcessRectVector(qg* self, std.qe* rects)
+	internal unsafe static void ProcessRectVector(RectProcessor* self, std.qe* rects)
 	{
 	}
 
@@ -737,7 +737,7 @@ internal partial class Module1
 	/// Four 16-bit fields at offsets 0, 2, 4 and 6 hold xmin, ymin, xmax and ymax. They are stored
 	/// as short but read back as ushort, so the full range 0..65535 survives.
 	/// </summary>
-	internal unsafe static pi* InitRect(pi* self, ushort xmin, ushort ymin, ushort xmax, ushort ymax)
+	internal unsafe static Rect16* InitRect(Rect16* self, ushort xmin, ushort ymin, ushort xmax, ushort ymax)
 	{
 		*(short*)self = (short)xmin;
 		*(short*)((byte*)self + 2) = (short)ymin;
@@ -747,7 +747,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static pi* InitRect(pi* self, pi* other)
+	internal unsafe static Rect16* InitRect(Rect16* self, Rect16* other)
 	{
 		*(short*)self = *(short*)other;
 		*(short*)((byte*)self + 2) = *(short*)((byte*)other + 2);
@@ -776,22 +776,22 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static ushort RectXMin(pi* self)
+	internal unsafe static ushort RectXMin(Rect16* self)
 	{
 		return *(ushort*)self;
 	}
 
-	internal unsafe static ushort RectYMin(pi* self)
+	internal unsafe static ushort RectYMin(Rect16* self)
 	{
 		return *(ushort*)((byte*)self + 2);
 	}
 
-	internal unsafe static ushort RectXMax(pi* self)
+	internal unsafe static ushort RectXMax(Rect16* self)
 	{
 		return *(ushort*)((byte*)self + 4);
 	}
 
-	internal unsafe static ushort RectYMax(pi* self)
+	internal unsafe static ushort RectYMax(Rect16* self)
 	{
 		return *(ushort*)((byte*)self + 6);
 	}
@@ -955,7 +955,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static std.qz* ConstructIterator(std.qz* self, pi* ptr)
+	internal unsafe static std.qz* ConstructIterator(std.qz* self, Rect16* ptr)
 	{
 		*(int*)self = (int)ptr;
 		return self;
@@ -990,11 +990,11 @@ internal partial class Module1
 		return 536870911u;
 	}
 
-	internal unsafe static void VectorDestroy(std.qe* self, pi* first, pi* last)
+	internal unsafe static void VectorDestroy(std.qe* self, Rect16* first, Rect16* last)
 	{
 	}
 
-	internal unsafe static void Deallocate(std.rs* self, pi* ptr, uint count)
+	internal unsafe static void Deallocate(std.rs* self, Rect16* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
@@ -1028,7 +1028,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal unsafe static std.oa* ConstructIterator(std.oa* self, pi* ptr)
+	internal unsafe static std.oa* ConstructIterator(std.oa* self, Rect16* ptr)
 	{
 		*(int*)self = (int)ptr;
 		return self;
@@ -1080,7 +1080,7 @@ internal partial class Module1
 	/// The midpoint is computed in double so xmin + xmax cannot wrap at 16 bits, then truncated: x
 	/// from 3 to 6 gives 4.5, stored as 4.
 	/// </summary>
-	internal unsafe static qn* RectCenter(pi* self, qn* result)
+	internal unsafe static Point16* RectCenter(Rect16* self, Point16* result)
 	{
 		*(short*)result = (short)((int)(uint)(((double)(uint)(*(ushort*)((byte*)self + 4)) + (double)(uint)(*(ushort*)self)) * 0.5) & 65535);
 		*(short*)((byte*)result + 2) = (short)((int)(uint)(((double)(uint)(*(ushort*)((byte*)self + 6)) + (double)(uint)(*(ushort*)((byte*)self + 2))) * 0.5) & 65535);
@@ -1092,7 +1092,7 @@ internal partial class Module1
 	/// intersecting. Assumes min &lt;= max on both axes.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool RectIntersects(pi* self, pi* other)
+	internal unsafe static bool RectIntersects(Rect16* self, Rect16* other)
 	{
 		if ((uint)(*(ushort*)((byte*)other + 4)) >= (uint)(*(ushort*)self) && (uint)(*(ushort*)other) <= (uint)(*(ushort*)((byte*)self + 4)) && (uint)(*(ushort*)((byte*)other + 6)) >= (uint)(*(ushort*)((byte*)self + 2)) && (uint)(*(ushort*)((byte*)other + 2)) <= (uint)(*(ushort*)((byte*)self + 6)))
 		{
@@ -1104,7 +1104,7 @@ internal partial class Module1
 	/// <summary>
 	/// Grows self to the bounding box of both rectangles. On ties, self's value is kept.
 	/// </summary>
-	internal unsafe static void RectExtend(pi* self, pi* other)
+	internal unsafe static void RectExtend(Rect16* self, Rect16* other)
 	{
 		uint otherXMin = (uint)(*(ushort*)other);
 		uint selfXMin = (uint)(*(ushort*)self);
@@ -1229,7 +1229,7 @@ internal partial class Module1
 		return start;
 	}
 
-	internal unsafe static void DestroyRange(pi* first, pi* last, std.rs* allocator)
+	internal unsafe static void DestroyRange(Rect16* first, Rect16* last, std.rs* allocator)
 	{
 	}
 
@@ -1243,27 +1243,27 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void RectXMin(pi* self, ushort x)
+	internal unsafe static void RectXMin(Rect16* self, ushort x)
 	{
 		*(short*)self = (short)x;
 	}
 
-	internal unsafe static void RectYMin(pi* self, ushort y)
+	internal unsafe static void RectYMin(Rect16* self, ushort y)
 	{
 		*(short*)((byte*)self + 2) = (short)y;
 	}
 
-	internal unsafe static void RectXMax(pi* self, ushort x)
+	internal unsafe static void RectXMax(Rect16* self, ushort x)
 	{
 		*(short*)((byte*)self + 4) = (short)x;
 	}
 
-	internal unsafe static void RectYMax(pi* self, ushort y)
+	internal unsafe static void RectYMax(Rect16* self, ushort y)
 	{
 		*(short*)((byte*)self + 6) = (short)y;
 	}
 
-	internal unsafe static qn* InitPoint(qn* self, ushort x, ushort y)
+	internal unsafe static Point16* InitPoint(Point16* self, ushort x, ushort y)
 	{
 		*(short*)self = (short)x;
 		*(short*)((byte*)self + 2) = (short)y;
@@ -1411,7 +1411,7 @@ internal partial class Module1
 	/// Coordinates are widened to double before subtracting so differences can go negative. (0,0)
 	/// to (3,4) gives 5.
 	/// </summary>
-	internal unsafe static double PointDistance(qn* p1, qn* p2)
+	internal unsafe static double PointDistance(Point16* p1, Point16* p2)
 	{
 		double dx = (double)(uint)(*(ushort*)p1) - (double)(uint)(*(ushort*)p2);
 		double dy = (double)(uint)(*(ushort*)((byte*)p1 + 2)) - (double)(uint)(*(ushort*)((byte*)p2 + 2));
@@ -1422,7 +1422,7 @@ internal partial class Module1
 	/// Values are widened to double before subtracting, so an inverted rectangle gives a negative
 	/// value rather than a wrapped one. For example, (2,3)-(5,7) gives 2*4 + 2*3 = 14.
 	/// </summary>
-	internal unsafe static double RectPerimeter(pi* self)
+	internal unsafe static double RectPerimeter(Rect16* self)
 	{
 		return ((double)(uint)(*(ushort*)((byte*)self + 6)) - (double)(uint)(*(ushort*)((byte*)self + 2))) * 2.0 + ((double)(uint)(*(ushort*)((byte*)self + 4)) - (double)(uint)(*(ushort*)self)) * 2.0;
 	}
@@ -1430,7 +1430,7 @@ internal partial class Module1
 	/// <summary>
 	/// Same widening as RectPerimeter. (2,3)-(5,7) gives 3 * 4 = 12.
 	/// </summary>
-	internal unsafe static double RectArea(pi* self)
+	internal unsafe static double RectArea(Rect16* self)
 	{
 		return ((double)(uint)(*(ushort*)((byte*)self + 6)) - (double)(uint)(*(ushort*)((byte*)self + 2))) * ((double)(uint)(*(ushort*)((byte*)self + 4)) - (double)(uint)(*(ushort*)self));
 	}
@@ -1467,7 +1467,7 @@ internal partial class Module1
 		return (ushort)result;
 	}
 
-	internal unsafe static std._Nonscalar_ptr_iterator_tag PtrCategory(pi** first, pi** last)
+	internal unsafe static std._Nonscalar_ptr_iterator_tag PtrCategory(Rect16** first, Rect16** last)
 	{
 		std._Nonscalar_ptr_iterator_tag result = default(std._Nonscalar_ptr_iterator_tag);
 		return result;
@@ -1495,12 +1495,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static std.random_access_iterator_tag* IteratorCategory(std.random_access_iterator_tag* self, pi** first, pi** last)
+	internal unsafe static std.random_access_iterator_tag* IteratorCategory(std.random_access_iterator_tag* self, Rect16** first, Rect16** last)
 	{
 		return self;
 	}
 
-	internal unsafe static std._Undefined_move_tag MoveCategory(pi** ptr)
+	internal unsafe static std._Undefined_move_tag MoveCategory(Rect16** ptr)
 	{
 		std._Undefined_move_tag result = default(std._Undefined_move_tag);
 		return result;
@@ -1563,7 +1563,7 @@ internal partial class Module1
 		return start;
 	}
 
-	internal unsafe static void DestroyRange(pi* first, pi* last, std.rs* allocator, std._Nonscalar_ptr_iterator_tag category)
+	internal unsafe static void DestroyRange(Rect16* first, Rect16* last, std.rs* allocator, std._Nonscalar_ptr_iterator_tag category)
 	{
 	}
 
@@ -1602,26 +1602,26 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static qn* RectMinCorner(pi* self, qn* result)
+	internal unsafe static Point16* RectMinCorner(Rect16* self, Point16* result)
 	{
 		*(short*)result = *(short*)self;
 		*(short*)((byte*)result + 2) = *(short*)((byte*)self + 2);
 		return result;
 	}
 
-	internal unsafe static qn* RectMaxCorner(pi* self, qn* result)
+	internal unsafe static Point16* RectMaxCorner(Rect16* self, Point16* result)
 	{
 		*(short*)result = *(short*)((byte*)self + 4);
 		*(short*)((byte*)result + 2) = *(short*)((byte*)self + 6);
 		return result;
 	}
 
-	internal unsafe static ushort PointX(qn* self)
+	internal unsafe static ushort PointX(Point16* self)
 	{
 		return *(ushort*)self;
 	}
 
-	internal unsafe static ushort PointY(qn* self)
+	internal unsafe static ushort PointY(Point16* self)
 	{
 		return *(ushort*)((byte*)self + 2);
 	}
@@ -1630,9 +1630,9 @@ internal partial class Module1
 	/// A null ptr writes nothing. If the copy throws, the finally calls the placement delete, which
 	/// frees nothing.
 	/// </summary>
-	internal unsafe static void ConstructElement(std.rs* allocator, pi* ptr, pi* value)
+	internal unsafe static void ConstructElement(std.rs* allocator, Rect16* ptr, Rect16* value)
 	{
-		pi* target = ptr;
+		Rect16* target = ptr;
 		bool constructed = false;
 		try
 		{
@@ -1659,7 +1659,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyElement(std.rs* allocator, pi* ptr)
+	internal unsafe static void DestroyElement(std.rs* allocator, Rect16* ptr)
 	{
 	}
 
@@ -1670,7 +1670,7 @@ internal partial class Module1
 	/// <summary>
 	/// dim 0 compares x, and any other value compares y.
 	/// </summary>
-	internal unsafe static int CompareMinCorner(pi* self, pi* rect, int dim)
+	internal unsafe static int CompareMinCorner(Rect16* self, Rect16* rect, int dim)
 	{
 		if (dim == 0)
 		{
@@ -1691,7 +1691,7 @@ internal partial class Module1
 		return (leftY > rightY) ? 1 : 0;
 	}
 
-	internal unsafe static int CompareMaxCorner(pi* self, pi* rect, int dim)
+	internal unsafe static int CompareMaxCorner(Rect16* self, Rect16* rect, int dim)
 	{
 		if (dim == 0)
 		{
@@ -1716,7 +1716,7 @@ internal partial class Module1
 	/// Inclusive on all four edges. The y test runs only when x is inside.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool RectContains(pi* self, qn* point)
+	internal unsafe static bool RectContains(Rect16* self, Point16* point)
 	{
 		uint x = (uint)(*(ushort*)point);
 		if (x >= (uint)(*(ushort*)self) && x <= (uint)(*(ushort*)((byte*)self + 4)))
@@ -1806,9 +1806,9 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ConstructElement(pi* ptr, pi* value)
+	internal unsafe static void ConstructElement(Rect16* ptr, Rect16* value)
 	{
-		pi* target = ptr;
+		Rect16* target = ptr;
 		bool constructed = false;
 		try
 		{
@@ -1835,7 +1835,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyElement(pi* ptr)
+	internal unsafe static void DestroyElement(Rect16* ptr)
 	{
 	}
 
@@ -1951,18 +1951,18 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static sq* InitDoubleHolder(sq* self, double* value)
+	internal unsafe static DoubleHolder* InitDoubleHolder(DoubleHolder* self, double* value)
 	{
 		*(double*)self = *value;
 		return self;
 	}
 
-	internal unsafe static double* DoubleValue(sq* self)
+	internal unsafe static double* DoubleValue(DoubleHolder* self)
 	{
 		return (double*)self;
 	}
 
-	internal unsafe static void DoubleValue(sq* self, double* value)
+	internal unsafe static void DoubleValue(DoubleHolder* self, double* value)
 	{
 		*(double*)self = *value;
 	}
@@ -2068,7 +2068,7 @@ internal partial class Module1
 
 	internal unsafe static void InitializeDefaultAppDomain(d.LanguageSupport* self)
 	{
-		SetHandleTarget((sz*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetHandleTarget((StringHandle*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeProcess();
 	}
 
@@ -2078,7 +2078,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void InitializeUninitializer(d.LanguageSupport* self)
 	{
-		SetHandleTarget((sz*)self, "The C++ module failed to load during registration for the unload events.\n");
+		SetHandleTarget((StringHandle*)self, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(DomainUnload));
 	}
 
@@ -2161,7 +2161,7 @@ internal partial class Module1
 		{
 			// Each start-up phase stores its own message in the handle before it runs. On failure,
 			// ThrowModuleLoadException gets the message of the phase that was running.
-			SetHandleTarget((sz*)self, "The C++ module failed to load.\n");
+			SetHandleTarget((StringHandle*)self, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
@@ -2182,7 +2182,7 @@ internal partial class Module1
 			{
 				Cleanup(self, exception);
 			}
-			ThrowModuleLoadException(GetHandleTarget((sz*)self), exception);
+			ThrowModuleLoadException(GetHandleTarget((StringHandle*)self), exception);
 		}
 		catch
 		{
@@ -2190,19 +2190,19 @@ internal partial class Module1
 			{
 				Cleanup(self, null);
 			}
-			ThrowModuleLoadException(GetHandleTarget((sz*)self), (Exception)null);
+			ThrowModuleLoadException(GetHandleTarget((StringHandle*)self), (Exception)null);
 		}
 	}
 
 	internal unsafe static d.LanguageSupport* ConstructLanguageSupport(d.LanguageSupport* self)
 	{
-		AllocateHandle((sz*)self);
+		AllocateHandle((StringHandle*)self);
 		return self;
 	}
 
 	internal unsafe static void DestroyLanguageSupport(d.LanguageSupport* self)
 	{
-		FreeHandle((sz*)self);
+		FreeHandle((StringHandle*)self);
 	}
 
 	/// <summary>
@@ -2211,7 +2211,7 @@ internal partial class Module1
 	/// process.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static sz* AllocateHandle(sz* self)
+	internal unsafe static StringHandle* AllocateHandle(StringHandle* self)
 	{
 		GCHandle handle = GCHandle.Alloc(null);
 		IntPtr pointer = (IntPtr)handle;
@@ -2224,7 +2224,7 @@ internal partial class Module1
 	/// throws InvalidOperationException.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static void FreeHandle(sz* self)
+	internal unsafe static void FreeHandle(StringHandle* self)
 	{
 		IntPtr pointer = new IntPtr(*(int*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -2236,7 +2236,7 @@ internal partial class Module1
 	/// AllocateHandle must already have run on self. The string replaces any earlier message.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static sz* SetHandleTarget(sz* self, string t)
+	internal unsafe static StringHandle* SetHandleTarget(StringHandle* self, string t)
 	{
 		IntPtr pointer = new IntPtr(*(int*)self);
 		GCHandle handle = (GCHandle)pointer;
@@ -2244,7 +2244,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal unsafe static string GetHandleTarget(sz* self)
+	internal unsafe static string GetHandleTarget(StringHandle* self)
 	{
 		IntPtr pointer = new IntPtr(*(int*)self);
 		return (string)((GCHandle)pointer).Target;

@@ -9,10 +9,10 @@ internal enum __enative_startup_state
 	__initialized
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct pi { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct qn { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct sq { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct sz { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct Rect16 { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct Point16 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct DoubleHolder { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct po { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CamAtomicInt64 { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CamRefVecNotifier { }
@@ -23,7 +23,7 @@ internal enum __enative_startup_state
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct db { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fq { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fs { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct fu { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CamCrsPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gc { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ge { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gg { }
@@ -40,7 +40,7 @@ internal enum __enative_startup_state
 internal struct ph { }
 internal struct ql { }
 internal struct pg { }
-internal struct qg { }
+internal struct RectProcessor { }
 internal struct null_proxy { }
 internal struct _s__ThrowInfo { }
 internal struct _EXCEPTION_POINTERS { }

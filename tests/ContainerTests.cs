@@ -16,8 +16,8 @@ public unsafe class ContainerTests
 
 		std.qz it, end;
 		Module1.VectorBegin(view, &it);
-		pi* first = (pi*)(*(int*)&it);
-		pi value;
+		Rect16* first = (Rect16*)(*(int*)&it);
+		Rect16 value;
 		Module1.ConstructElement(first, Module1.InitRect(&value, 1, 2, 40000, 4));
 		Module1.ConstructElement(first + 1, &value);
 		*(int*)((byte*)&rects + 8) += 16;

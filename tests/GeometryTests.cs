@@ -5,8 +5,8 @@ public unsafe class GeometryTests
 	[Fact]
 	public void RectanglesMeasureContainIntersectAndExtend()
 	{
-		pi a, b;
-		qn p, q;
+		Rect16 a, b;
+		Point16 p, q;
 		Module1.InitRect(&a, 2, 3, 5, 7);
 		Assert.Equal(12.0, Module1.RectArea(&a));
 		Assert.Equal(14.0, Module1.RectPerimeter(&a));
@@ -54,8 +54,8 @@ public unsafe class GeometryTests
 		// b on both edges; along y, after.
 		int* left = stackalloc int[3];
 		int* right = stackalloc int[3];
-		pi* a = Module1.InitRect((pi*)(left + 1), 1, 40000, 3, 40002);
-		pi* b = Module1.InitRect((pi*)(right + 1), 2, 4, 40001, 6);
+		Rect16* a = Module1.InitRect((Rect16*)(left + 1), 1, 40000, 3, 40002);
+		Rect16* b = Module1.InitRect((Rect16*)(right + 1), 2, 4, 40001, 6);
 		for (int dim = 0; dim < 2; dim++)
 		{
 			int sign = dim == 0 ? -1 : 1;

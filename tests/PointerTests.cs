@@ -10,7 +10,7 @@ public unsafe class PointerTests
 	{
 		CamCrs* target = (CamCrs*)Module1.@new(8u);
 		*(int*)target = 0;
-		fu empty, owner, copy;
+		CamCrsPtr empty, owner, copy;
 		Module1.ConstructSharedPtr(&empty, null, 0);
 		Assert.Equal(0L, *(long*)&empty);
 		Module1.ConstructSharedPtr(&owner, target, 0);

@@ -85,7 +85,7 @@ public unsafe class StartTests
 		try
 		{
 			Module1.InitializeDefaultAppDomain(&support);
-			string message = Module1.GetHandleTarget((sz*)&support);
+			string message = Module1.GetHandleTarget((StringHandle*)&support);
 			Exception cause = new InvalidOperationException("cause");
 			FileLoadException load = Assert.Throws<FileLoadException>(() => Module1.ThrowModuleLoadException(message, cause));
 			Assert.Equal("The C++ module failed to load while attempting to initialize the default appdomain.\n", load.Message);
