@@ -70,13 +70,13 @@ internal partial class Module1
 	public unsafe static extern CamIntRect* ConstructCamIntRect(CamIntRect* self, int xmin, int ymin, int xmax, int ymax);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern std.q* ConstructStdString(std.q* self, std.q* other);
+	public unsafe static extern std.basic_string* ConstructStdString(std.basic_string* self, std.basic_string* other);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void DestroyStdString(std.q* self);
+	public unsafe static extern void DestroyStdString(std.basic_string* self);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern sbyte* StdStringCStr(std.q* self);
+	public unsafe static extern sbyte* StdStringCStr(std.basic_string* self);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern std.s* ConstructStdS(std.s* self, std.s* other);
@@ -124,7 +124,7 @@ internal partial class Module1
 	public unsafe static extern void DestroyException(std.exception* self);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern std.q* ConstructStdString(std.q* self, sbyte* text);
+	public unsafe static extern std.basic_string* ConstructStdString(std.basic_string* self, sbyte* text);
 
 	[DllImport(NativeLibrary, CallingConvention = CallingConvention.ThisCall, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern CamMrSID* ConstructCamMrSID(CamMrSID* self, CamCrsPtr* crs, CamString* first, CamString* second, CamTransform2* transform);
@@ -256,12 +256,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static sbyte* LogicErrorWhat(std.logic_error* self)
 	{
-		return StdStringCStr((std.q*)((byte*)self + 12));
+		return StdStringCStr((std.basic_string*)((byte*)self + 12));
 	}
 
 	internal unsafe static sbyte* RuntimeErrorWhat(std.runtime_error* self)
 	{
-		return StdStringCStr((std.q*)((byte*)self + 12));
+		return StdStringCStr((std.basic_string*)((byte*)self + 12));
 	}
 
 	internal unsafe static void DestroyBadWeakPtr(boost.bad_weak_ptr* self)

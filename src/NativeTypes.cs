@@ -116,7 +116,7 @@ namespace std
 		internal struct facet { }
 	}
 
-	internal struct q { }
+	internal struct basic_string { }
 	internal struct s { }
 	internal struct hu { }
 	internal struct gz { }
