@@ -1288,7 +1288,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IteratorNotEqual(std.pl.pm* self, std.pl.pm* right)
 	{
-		return (sbyte)((*(int*)self != *(int*)right) ? 1u : 0u) != 0;
+		return *(int*)self != *(int*)right;
 	}
 
 	internal unsafe static std.pl.pn* InitListIterator(std.pl.pn* self, std.py._Node* node)
@@ -1311,7 +1311,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IteratorEqual(std.pl.pm* self, std.pl.pm* right)
 	{
-		return (sbyte)((*(int*)self == *(int*)right) ? 1u : 0u) != 0;
+		return *(int*)self == *(int*)right;
 	}
 
 	internal unsafe static pk.EventListener** NodeValue(std.py._Node* node)
@@ -1469,14 +1469,12 @@ internal partial class Module1
 
 	internal unsafe static std._Nonscalar_ptr_iterator_tag PtrCategory(Rect16** first, Rect16** last)
 	{
-		std._Nonscalar_ptr_iterator_tag result = default(std._Nonscalar_ptr_iterator_tag);
-		return result;
+		return default(std._Nonscalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static std._Scalar_ptr_iterator_tag PtrCategory(ph*** first, ph*** last)
 	{
-		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
-		return result;
+		return default(std._Scalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static void FillN(ph** first, uint count, ph** value, std.ru* allocator, std._Scalar_ptr_iterator_tag category, std._Range_checked_iterator_tag checkedTag)
@@ -1502,14 +1500,12 @@ internal partial class Module1
 
 	internal unsafe static std._Undefined_move_tag MoveCategory(Rect16** ptr)
 	{
-		std._Undefined_move_tag result = default(std._Undefined_move_tag);
-		return result;
+		return default(std._Undefined_move_tag);
 	}
 
 	internal unsafe static std._Nonscalar_ptr_iterator_tag PtrCategory(std.qq** first, std.qq** last)
 	{
-		std._Nonscalar_ptr_iterator_tag result = default(std._Nonscalar_ptr_iterator_tag);
-		return result;
+		return default(std._Nonscalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static void DestroyRange(std.qq* first, std.qq* last, std.qs* allocator, std._Nonscalar_ptr_iterator_tag category)
@@ -1547,8 +1543,7 @@ internal partial class Module1
 
 	internal unsafe static std._Undefined_move_tag MoveCategory(ph*** ptr)
 	{
-		std._Undefined_move_tag result = default(std._Undefined_move_tag);
-		return result;
+		return default(std._Undefined_move_tag);
 	}
 
 	internal unsafe static ph** CopyBackward(ph** first, ph** last, ph** dest, std.random_access_iterator_tag destCategory, std._Undefined_move_tag moveTag, std._Range_checked_iterator_tag checkedTag)
@@ -1771,8 +1766,7 @@ internal partial class Module1
 
 	internal unsafe static std._Scalar_ptr_iterator_tag PtrCategory(ql*** first, ql*** last)
 	{
-		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
-		return result;
+		return default(std._Scalar_ptr_iterator_tag);
 	}
 
 	internal unsafe static ql** UninitializedCopy(ql** first, ql** last, ql** dest, std.rl* allocator, std._Scalar_ptr_iterator_tag category, std._Range_checked_iterator_tag checkedTag)
@@ -1970,25 +1964,25 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInDllMain()
 	{
-		return __native_dllmain_reason != 4294967295u;
+		return __native_dllmain_reason != uint.MaxValue;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInProcessAttach()
 	{
-		return (sbyte)((__native_dllmain_reason == 1) ? 1u : 0u) != 0;
+		return __native_dllmain_reason == 1;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInProcessDetach()
 	{
-		return (sbyte)((__native_dllmain_reason == 0) ? 1u : 0u) != 0;
+		return __native_dllmain_reason == 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsInVcclrit()
 	{
-		return __native_vcclrit_reason != 4294967295u;
+		return __native_vcclrit_reason != uint.MaxValue;
 	}
 
 	/// <summary>
@@ -1999,11 +1993,11 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSafeForManagedCode()
 	{
-		if (__native_dllmain_reason == 4294967295u)
+		if (__native_dllmain_reason == uint.MaxValue)
 		{
 			return true;
 		}
-		if (__native_vcclrit_reason != 4294967295u)
+		if (__native_vcclrit_reason != uint.MaxValue)
 		{
 			return true;
 		}
@@ -2022,7 +2016,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldInitialize()
 	{
-		return ((HasPerProcessStartup() && !perProcessInitialized) || (HasNativeStartup() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)) ? true : false;
+		return (HasPerProcessStartup() && !perProcessInitialized) || (HasNativeStartup() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2190,7 +2184,7 @@ internal partial class Module1
 			{
 				Cleanup(self, null);
 			}
-			ThrowModuleLoadException(GetHandleTarget((StringHandle*)self), (Exception)null);
+			ThrowModuleLoadException(GetHandleTarget((StringHandle*)self), null);
 		}
 	}
 
@@ -2314,7 +2308,7 @@ internal partial class Module1
 	internal unsafe static void* DeleteFacNode(std._Fac_node* self, uint flags)
 	{
 		DestroyFacNode(self);
-		if (((long)flags & 1L) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(self);
 		}
@@ -2492,9 +2486,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool expected = true;
 		int result = 0;
-		if (InitializeLock() == expected)
+		if (InitializeLock())
 		{
 			IntPtr memory = Marshal.AllocHGlobal(32 * sizeof(void*));
 			__onexitbegin_m = (void**)_encode_pointer(memory.ToPointer());
@@ -2511,8 +2504,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool expected = true;
-		if (InitializeLock() == expected)
+		if (InitializeLock())
 		{
 			IntPtr memory = Marshal.AllocHGlobal(32 * sizeof(void*));
 			void** list = (void**)_encode_pointer(memory.ToPointer());
