@@ -75,7 +75,7 @@ internal partial class Module1
 	/// </summary>
 	unsafe static Module1()
 	{
-		d.LanguageSupport languageSupport;
+		CrtImplementationDetails.LanguageSupport languageSupport;
 		ConstructLanguageSupport(&languageSupport);
 		try
 		{
@@ -135,25 +135,25 @@ internal partial class Module1
 		{
 			if (!nativeInitialized)
 			{
-				nativeState = d.Progress.State.Started;
+				nativeState = CrtImplementationDetails.Progress.State.Started;
 				__native_startup_state = __enative_startup_state.__initializing;
 				__native_startup_state = __enative_startup_state.__initialized;
 				nativeInitialized = true;
 				ownsNativeStartup = true;
-				nativeState = d.Progress.State.Finished;
+				nativeState = CrtImplementationDetails.Progress.State.Finished;
 			}
 			if (!perProcessInitialized)
 			{
-				perProcessState = d.Progress.State.Started;
+				perProcessState = CrtImplementationDetails.Progress.State.Started;
 				_initatexit_m();
 				perProcessInitialized = true;
-				perProcessState = d.Progress.State.Finished;
+				perProcessState = CrtImplementationDetails.Progress.State.Finished;
 			}
 		}
 		defaultDomainInitialized = true;
 	}
 
-	internal unsafe static void InitializeAppDomain(d.LanguageSupport* self)
+	internal unsafe static void InitializeAppDomain(CrtImplementationDetails.LanguageSupport* self)
 	{
 		isDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
 		if (isDefaultDomain)
@@ -161,9 +161,9 @@ internal partial class Module1
 			InitializeDefaultAppDomain(self);
 		}
 		SetHandleTarget((StringHandle*)self, "The C++ module failed to load during appdomain initialization.\n");
-		perAppDomainState = d.Progress.State.Started;
+		perAppDomainState = CrtImplementationDetails.Progress.State.Started;
 		_initatexit_app_domain();
-		perAppDomainState = d.Progress.State.Finished;
+		perAppDomainState = CrtImplementationDetails.Progress.State.Finished;
 		initialized = 1;
 		InitializeUninitializer(self);
 	}

@@ -19,22 +19,22 @@ internal partial class Module1
 	internal static int uninitialized;
 
 	[FixedAddressValueType]
-	internal static d.Progress.State vtablesState;
+	internal static CrtImplementationDetails.Progress.State vtablesState;
 
 	[FixedAddressValueType]
 	internal static bool isDefaultDomain;
 
 	[FixedAddressValueType]
-	internal static d.Progress.State nativeState;
+	internal static CrtImplementationDetails.Progress.State nativeState;
 
 	[FixedAddressValueType]
 	internal static int initialized;
 
 	[FixedAddressValueType]
-	internal static d.Progress.State perProcessState;
+	internal static CrtImplementationDetails.Progress.State perProcessState;
 
 	[FixedAddressValueType]
-	internal static d.Progress.State perAppDomainState;
+	internal static CrtImplementationDetails.Progress.State perAppDomainState;
 
 	[FixedAddressValueType]
 	internal static uint __exit_list_size_app_domain;
@@ -2042,25 +2042,25 @@ internal partial class Module1
 
 	internal static void ResetPerProcessState()
 	{
-		perProcessState = d.Progress.State.NotStarted;
+		perProcessState = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetNativeState()
 	{
-		nativeState = d.Progress.State.NotStarted;
+		nativeState = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetPerAppDomainState()
 	{
-		perAppDomainState = d.Progress.State.NotStarted;
+		perAppDomainState = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetVtablesState()
 	{
-		vtablesState = d.Progress.State.NotStarted;
+		vtablesState = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
-	internal unsafe static void InitializeDefaultAppDomain(d.LanguageSupport* self)
+	internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* self)
 	{
 		SetHandleTarget((StringHandle*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		InitializeProcess();
@@ -2070,7 +2070,7 @@ internal partial class Module1
 	/// Registers DomainUnload so the per-domain exit work runs when the domain unloads.
 	/// </summary>
 	[DebuggerStepThrough]
-	internal unsafe static void InitializeUninitializer(d.LanguageSupport* self)
+	internal unsafe static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* self)
 	{
 		SetHandleTarget((StringHandle*)self, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterModuleUninitializer(new EventHandler(DomainUnload));
@@ -2125,7 +2125,7 @@ internal partial class Module1
 	/// original load error is kept as the inner exception, so neither failure is lost.
 	/// </summary>
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough]
-	internal unsafe static void Cleanup(d.LanguageSupport* self, Exception innerException)
+	internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* self, Exception innerException)
 	{
 		try
 		{
@@ -2147,7 +2147,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough, ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void Initialize(d.LanguageSupport* self)
+	internal unsafe static void Initialize(CrtImplementationDetails.LanguageSupport* self)
 	{
 		bool registered = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
@@ -2188,13 +2188,13 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static d.LanguageSupport* ConstructLanguageSupport(d.LanguageSupport* self)
+	internal unsafe static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
 	{
 		AllocateHandle((StringHandle*)self);
 		return self;
 	}
 
-	internal unsafe static void DestroyLanguageSupport(d.LanguageSupport* self)
+	internal unsafe static void DestroyLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
 	{
 		FreeHandle((StringHandle*)self);
 	}
@@ -2518,7 +2518,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(d.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	/// <summary>

@@ -66,7 +66,7 @@ internal struct pk
 	internal struct EventListener { }
 }
 
-namespace d
+namespace CrtImplementationDetails
 {
 	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
 

@@ -20,7 +20,7 @@ public unsafe class StartTests
 	internal static void Restart()
 	{
 		Module1.ResetUninitialized();
-		d.LanguageSupport support;
+		CrtImplementationDetails.LanguageSupport support;
 		Module1.ConstructLanguageSupport(&support);
 		try
 		{
@@ -45,7 +45,7 @@ public unsafe class StartTests
 		Assert.True(Module1.isDefaultDomain);
 		Assert.True(Module1.GetInitializedFlag());
 		Assert.Equal(__enative_startup_state.__initialized, Module1.__native_startup_state);
-		Assert.Equal(d.Progress.State.Finished, Module1.perAppDomainState);
+		Assert.Equal(CrtImplementationDetails.Progress.State.Finished, Module1.perAppDomainState);
 		Assert.True(Module1.__onexitbegin_m != null);
 		Assert.True(Module1.__onexitbegin_app_domain != null);
 	}
@@ -80,7 +80,7 @@ public unsafe class StartTests
 	[Fact]
 	public void LoadErrorsKeepThePhaseMessageTheCauseAndTheCleanupFailure()
 	{
-		d.LanguageSupport support;
+		CrtImplementationDetails.LanguageSupport support;
 		Module1.ConstructLanguageSupport(&support);
 		try
 		{
