@@ -8,8 +8,8 @@
  * Layouts this stand-in defines (byte offsets, 32-bit words):
  * - A ref-counted object (CamRefCnt) and a weak-ref block (CamWRefData): word 0 is the count.
  *   The decrement that brings it to zero deletes the object.
- * - A string (std.q), 24 bytes: word 20 is the capacity and word 16 the length. With a capacity
- *   below 16 the text lies inline at offset 0; otherwise word 0 points to it.
+ * - A string (std.basic_string), 24 bytes: word 20 is the capacity and word 16 the length. With a
+ *   capacity below 16 the text lies inline at offset 0; otherwise word 0 points to it.
  * - An exception (std.exception): word 4 is the message text, word 8 non-zero when the exception
  *   owns that text.
  * - A CamException: word 4 is a message text that it owns, or 0.
